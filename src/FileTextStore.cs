@@ -168,14 +168,19 @@ public static class FileTextStore
                 const int bufferSize = 0x4100;
                 byte[] decompressedBuffer = new byte[bufferSize];
 
-                // Only one Read is made into a fixed buffer, so output longer than the buffer, or
-                // data that a single Read does not return in full, comes back truncated.
-                int decompressedByteCount = decompressionStream.Read(decompressedBuffer, 0, bufferSize);
+                // Reads in chunks until Read returns zero, so output of any length comes back
+                // whole.
+                MemoryStream output = new MemoryStream();
+                int decompressedByteCount;
+                while ((decompressedByteCount = decompressionStream.Read(decompressedBuffer, 0, bufferSize)) != 0)
+                {
+                    output.Write(decompressedBuffer, 0, decompressedByteCount);
+                }
 
                 decompressionStream.Close();
 
                 // Convert to string
-                return Encoding.UTF8.GetString(decompressedBuffer, 0, decompressedByteCount);
+                return Encoding.UTF8.GetString(output.ToArray());
             }
         }
     }

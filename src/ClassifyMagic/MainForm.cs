@@ -349,8 +349,8 @@ namespace ClassifyMagic
 		private void btnSearch_Click(p_object sender,EventArgs e)
 		{
 			// The length test ignores the spacing characters and all plain spaces, but the query
-			// passed on keeps inner plain spaces. "a b" is rejected here, since only two
-			// characters remain after stripping, so it fails the check.
+			// passed on keeps inner plain spaces. "a b" passes here, since two characters remain
+			// after stripping, and only fewer than two fail the check.
 			if(textBox1.Text.Replace(SpacingChars.Text(),"").
 				Replace(" ","").Trim().Length<2)
 			{

@@ -1,0 +1,4 @@
+public static class AppSettings
+{
+    public static string Value { get; set; }
+}

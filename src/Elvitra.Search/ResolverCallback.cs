@@ -1,0 +1,4 @@
+namespace Elvitra.Search
+{
+    public delegate string ResolverCallback(string text);
+}

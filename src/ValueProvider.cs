@@ -1,0 +1,7 @@
+public static class ValueProvider
+{
+    public static int GetCachedValue()
+    {
+        return RandomNumbers.NextDigit();
+    }
+}
