@@ -16,11 +16,12 @@ public static class HardwareId
 
     private static string QueryFirstProperty()
     {
-        ManagementObjectSearcher searcher =
-            new ManagementObjectSearcher(
-                WmiQueryBuilder.Build());
         // Returns the first object whose property is non-null; objects that throw are skipped.
-        foreach (System.Management.ManagementObject item in searcher.Get())
+        using (ManagementObjectSearcher searcher =
+            new ManagementObjectSearcher(
+                WmiQueryBuilder.Build()))
+        using (ManagementObjectCollection results = searcher.Get())
+        foreach (System.Management.ManagementObject item in results)
         {
             try
             {
@@ -51,8 +52,9 @@ public static class HardwareId
         {
             // Keeps the last object's value, not the first; a null field throws out of this
             // method.
+            using (ManagementObjectCollection results = searcher.Get())
             foreach (ManagementBaseObject item in
-                                searcher.Get())
+                                results)
             {
 
                 value =

@@ -14,17 +14,21 @@ public static class StructMarshaller<T>
             count = data.Length / size;
         }
         IntPtr buf = System.Runtime.InteropServices.Marshal.AllocHGlobal(size * count);//分配一个可存储字节流解码后大小是（数据块 * 需要的数量）的非托管内存地址
-        // Throws if data is shorter than size times count, and the unmanaged block is then never
-        // freed.
-        System.Runtime.InteropServices.Marshal.Copy(data, 0, buf, size * count);
-        T[] result = new T[count];
-        for (int i = 0; i < count; i++)
+        // Throws if data is shorter than size times count; the unmanaged block is freed either way.
+        try
         {
-            result[i] = (T)System.Runtime.InteropServices.Marshal.PtrToStructure((IntPtr)(buf + i * size), typeof(T));//字节流转换为结构体
+            System.Runtime.InteropServices.Marshal.Copy(data, 0, buf, size * count);
+            T[] result = new T[count];
+            for (int i = 0; i < count; i++)
+            {
+                result[i] = (T)System.Runtime.InteropServices.Marshal.PtrToStructure((IntPtr)(buf + i * size), typeof(T));//字节流转换为结构体
+            }
+
+            return result;
         }
-
-        System.Runtime.InteropServices.Marshal.FreeHGlobal(buf);//释放非托管内存
-
-        return result;
+        finally
+        {
+            System.Runtime.InteropServices.Marshal.FreeHGlobal(buf);//释放非托管内存
+        }
     }
 }

@@ -9,9 +9,21 @@ namespace System.Management
         {
         }
 
-        public ManagementObject[] Get()
+        public ManagementObjectCollection Get()
         {
-            return new[] { new ManagementObject() };
+            return new ManagementObjectCollection();
+        }
+
+        public void Dispose()
+        {
+        }
+    }
+
+    public class ManagementObjectCollection : Collections.IEnumerable, IDisposable
+    {
+        public Collections.IEnumerator GetEnumerator()
+        {
+            yield return new ManagementObject();
         }
 
         public void Dispose()
