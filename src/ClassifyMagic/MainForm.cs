@@ -5,10 +5,6 @@ using System.Text;
 using System.Windows.Forms;
 using Elvitra.Search;
 using Newtonsoft.Json;
-using p_object=System.Object;
-using pd_int=System.Int32;
-using pd_string=System.String;
-using pt_datetime=System.DateTime;
 namespace ClassifyMagic
 {
 	public class MainForm : System.Windows.Forms.Form
@@ -209,14 +205,14 @@ namespace ClassifyMagic
 		/// </summary>
 		private List<TariffItem> fld_ruleArray {get;set;}
 		private DirectoryInfo fld_SearchDI {get;set;}
-		private pd_string fld_appFolder {get;set;}="";
+		private string fld_appFolder {get;set;}="";
 		private void LoadRepository(System.IO.DirectoryInfo search)
 		{
-			pd_string _configFile=System.IO.Path.Combine(search.FullName,"ClassifyMagicConfig.SF");
+			string _configFile=System.IO.Path.Combine(search.FullName,"ClassifyMagicConfig.SF");
 			TableRegistry.Initialize(_configFile,DataNumber01.Value());
 			CandidateLookup.Open(_configFile,SliceLengths.Create(),false);
 			fld_appFolder=System.IO.Path.Combine(search.FullName,"ImportPolicies");
-			pd_string _configFolder=
+			string _configFolder=
 				System.IO.Path.Combine(fld_appFolder,"ImportPolicies.JSON");
 			fld_ruleArray=
 				JsonConvert.DeserializeObject<List<TariffItem>>(
@@ -228,14 +224,14 @@ namespace ClassifyMagic
 			ClassificationCache.LoadEntries(this.Text,Path.Combine(fld_appFolder,
 				DataText01.Text()));
 		}
-		private void SearchFor(pd_string query)
+		private void SearchFor(string query)
 		{
 			// Only the lookup is timed. Building the HTML is outside dt1..dt2, so the reported
 			// milliseconds exclude rendering.
-			pt_datetime dt1=pt_datetime.Now;
+			DateTime dt1=DateTime.Now;
 			List<CandidateMatch> resList=
 				CandidateLookup.Search(this.Text,query);
-			pt_datetime dt2=pt_datetime.Now;
+			DateTime dt2=DateTime.Now;
 			// A negative Index on the first match means the registration page replaces the result
 			// list entirely. No timing or count is shown.
 			if(resList.Count>0&&resList[0].Index<0)
@@ -253,11 +249,11 @@ namespace ClassifyMagic
 			document.AppendLine(CommonLine01.Text());
 			// At most 2000 rows are rendered. The count line above still reports the full
 			// resList.Count, so 3500 matches show 3500 with 2000 listed.
-			for(pd_int num=0;num<resList.Count&&num<2000;num++)
+			for(int num=0;num<resList.Count&&num<2000;num++)
 			{
 				// ItemIndex is used directly as a position in fld_ruleArray. The lookup data and
 				// the JSON list must therefore stay in the same order and length.
-				pd_int idx=resList[num].Target.ItemIndex;
+				int idx=resList[num].Target.ItemIndex;
 				TariffItem ii=fld_ruleArray[idx];
 				document.Append(SearchText05.Text());
 				document.Append(string.Format(SearchText06.Text(),num+1));
@@ -268,7 +264,7 @@ namespace ClassifyMagic
 				document.Append(SearchText09.Text());
 				document.AppendFormat(SearchText10.Text()+num.ToString()+
 					SearchText11.Text()+num.ToString()+SearchText12.Text(),
-					Array.Empty<p_object>());
+					Array.Empty<object>());
 				if(ii.English.Length>0)
 				{
 					document.AppendFormat(SearchText13.Text(),
@@ -284,8 +280,8 @@ namespace ClassifyMagic
 						ii.Notes:ii.Notes.
 						Substring(0,255)+"..."));
 				}
-				document.AppendFormat(SearchText15.Text(),Array.Empty<p_object>());
-				document.AppendFormat(CommonLine01.Text(),Array.Empty<p_object>());
+				document.AppendFormat(SearchText15.Text(),Array.Empty<object>());
+				document.AppendFormat(CommonLine01.Text(),Array.Empty<object>());
 			}
 			document.AppendLine(SearchText16.Text());
 			document.AppendLine(CommonLine11.Text());
@@ -297,7 +293,7 @@ namespace ClassifyMagic
 			document.AppendLine(CommonLine10.Text());
 			webBrowser1.DocumentText=document.ToString();
 		}
-		private void Form1_Load(p_object sender,EventArgs e)
+		private void Form1_Load(object sender,EventArgs e)
 		{
 			// The window title built here is later passed as a key to ClassificationCache and used
 			// as a hash seed. It must be set before LoadRepository and not changed afterwards.
@@ -346,7 +342,7 @@ namespace ClassifyMagic
 			Timer1.Interval=50;
 			Timer1.Enabled=true;
 		}
-		private void btnSearch_Click(p_object sender,EventArgs e)
+		private void btnSearch_Click(object sender,EventArgs e)
 		{
 			// The length test ignores the spacing characters and all plain spaces, but the query
 			// passed on keeps inner plain spaces. "a b" passes here, since two characters remain
@@ -357,19 +353,19 @@ namespace ClassifyMagic
 				MessageBox.Show(WarnText01.Text());
 				return;
 			}
-			pd_string _filter=
+			string _filter=
 				textBox1.Text.Replace(SpacingChars.Text(),"").Trim();
 			SearchFor(_filter);
 		}
-		private void button1_Click(p_object sender,EventArgs e)
+		private void button1_Click(object sender,EventArgs e)
 		{
 			webBrowser1.DocumentText=getIMInfo();
 		}
-		private void button2_Click(p_object sender,EventArgs e)
+		private void button2_Click(object sender,EventArgs e)
 		{
 			webBrowser1.DocumentText=getCPInfo();
 		}
-		private pd_string getHeader()
+		private string getHeader()
 		{
 			System.Text.StringBuilder document=
 				new System.Text.StringBuilder();
@@ -393,7 +389,7 @@ namespace ClassifyMagic
 			document.AppendLine(HeadLine14.Text());
 			return document.ToString();
 		}
-		private static pd_string getFooter()
+		private static string getFooter()
 		{
 			System.Text.StringBuilder document=
 				new System.Text.StringBuilder();
@@ -410,7 +406,7 @@ namespace ClassifyMagic
 			document.AppendLine(FootLine07.Text());
 			return document.ToString();
 		}
-		private pd_string getIMInfo()
+		private string getIMInfo()
 		{
 			System.Text.StringBuilder document=
 				new System.Text.StringBuilder();
@@ -438,7 +434,7 @@ namespace ClassifyMagic
 			document.Append(getFooter());
 			return document.ToString();
 		}
-		private pd_string getCPInfo()
+		private string getCPInfo()
 		{
 			System.Text.StringBuilder document=
 				new System.Text.StringBuilder();
@@ -500,7 +496,7 @@ namespace ClassifyMagic
 			document.Append(getFooter());
 			return document.ToString();
 		}
-		private pd_string getRegInfo()
+		private string getRegInfo()
 		{
 			System.Text.StringBuilder document=
 				new System.Text.StringBuilder();
@@ -535,7 +531,7 @@ namespace ClassifyMagic
 		/// results element is checked first, and the registration element only when the results
 		/// element is absent.
 		/// </summary>
-		private void Timer1_Tick(p_object sender,EventArgs e)
+		private void Timer1_Tick(object sender,EventArgs e)
 		{
 			if(webBrowser1==null)
 			{
@@ -546,21 +542,21 @@ namespace ClassifyMagic
 				return;
 			}
 			HtmlElement element=webBrowser1.Document.GetElementById(TickText01.Text());
-			pd_string request;
-			pd_string[] parts;
-			pd_string details;
+			string request;
+			string[] parts;
+			string details;
 			if(element==null)
 			{
 				element=webBrowser1.Document.GetElementById(TickText02.Text());
 				if(element!=null)
 				{
-					pd_string registration=element.GetAttribute(ModelResult.Text());
+					string registration=element.GetAttribute(ModelResult.Text());
 					if(registration.Length>0)
 					{
 						// The registration attribute is cleared first, so a rejected or failing
 						// entry is handled once and not retried on every tick.
 						element.SetAttribute(ModelResult.Text(),"");
-						pd_string[] regParts=registration.Split(new char[]{'|'});
+						string[] regParts=registration.Split(new char[]{'|'});
 						// A registration is accepted only when it splits on '|' into the expected
 						// number of parts, and the first two parts have the expected lengths.
 						// Anything else is dropped without a message.
@@ -593,7 +589,7 @@ namespace ClassifyMagic
 			// The request has the form "row:index". The part before the colon picks the target
 			// element id suffix, and the part after is parsed as an index into fld_ruleArray. A
 			// request without a colon, or with a non-numeric index, throws inside the tick.
-			details=fld_ruleArray[pd_int.Parse(parts[1])].BuildDetails();
+			details=fld_ruleArray[int.Parse(parts[1])].BuildDetails();
 			webBrowser1.Document.GetElementById(TickText05.Text()+parts[0]).InnerHtml=details;
 		}
 		private void InitProcessJSA()
@@ -607,11 +603,11 @@ namespace ClassifyMagic
 			webBrowser1.ScriptErrorsSuppressed=true;
 			webBrowser1.WebBrowserShortcutsEnabled=true;
 		}
-		private void Window_Error(p_object sender,HtmlElementErrorEventArgs e)
+		private void Window_Error(object sender,HtmlElementErrorEventArgs e)
 		{
 			e.Handled=true;
 		}
-		private void webBrowser1_DocumentCompleted(p_object sender,
+		private void webBrowser1_DocumentCompleted(object sender,
 			WebBrowserDocumentCompletedEventArgs e)
 		{
 			WebBrowser _webBrowser1=(WebBrowser)sender;
@@ -632,7 +628,7 @@ namespace ClassifyMagic
 			// verify.
 			button3.Enabled=!ClassificationCache.VerifyFirstEntry(this.Text);
 		}
-		private void button3_Click(p_object sender,EventArgs e)
+		private void button3_Click(object sender,EventArgs e)
 		{
 			webBrowser1.DocumentText=getRegInfo();
 		}
