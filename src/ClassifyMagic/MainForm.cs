@@ -203,25 +203,25 @@ namespace ClassifyMagic
 		/// This list is filled from ImportPolicies.JSON and is indexed by search results and page
 		/// requests.
 		/// </summary>
-		private List<TariffItem> fld_ruleArray {get;set;}
-		private DirectoryInfo fld_SearchDI {get;set;}
-		private string fld_appFolder {get;set;}="";
+		private List<TariffItem> tariffItems {get;set;}
+		private DirectoryInfo searchFolder {get;set;}
+		private string policiesFolder {get;set;}="";
 		private void LoadRepository(System.IO.DirectoryInfo search)
 		{
 			string _configFile=System.IO.Path.Combine(search.FullName,"ClassifyMagicConfig.SF");
 			TableRegistry.Initialize(_configFile,DataNumber01.Value());
 			CandidateLookup.Open(_configFile,SliceLengths.Create(),false);
-			fld_appFolder=System.IO.Path.Combine(search.FullName,"ImportPolicies");
-			string _configFolder=
-				System.IO.Path.Combine(fld_appFolder,"ImportPolicies.JSON");
-			fld_ruleArray=
+			policiesFolder=System.IO.Path.Combine(search.FullName,"ImportPolicies");
+			string _policiesFile=
+				System.IO.Path.Combine(policiesFolder,"ImportPolicies.JSON");
+			tariffItems=
 				JsonConvert.DeserializeObject<List<TariffItem>>(
-				FileTextStore.ReadFileText(_configFolder));
+				FileTextStore.ReadFileText(_policiesFile));
 			// LoadAll runs after Initialize, Open and the JSON read, so the tables load against
 			// the already-opened config file.
 			TableRegistry.LoadAll();
 			// The entries file lives in the ImportPolicies folder next to the JSON list.
-			ClassificationCache.LoadEntries(this.Text,Path.Combine(fld_appFolder,
+			ClassificationCache.LoadEntries(this.Text,Path.Combine(policiesFolder,
 				DataText01.Text()));
 		}
 		private void SearchFor(string query)
@@ -251,33 +251,33 @@ namespace ClassifyMagic
 			// resList.Count, so 3500 matches show 3500 with 2000 listed.
 			for(int num=0;num<resList.Count&&num<2000;num++)
 			{
-				// ItemIndex is used directly as a position in fld_ruleArray. The lookup data and
+				// ItemIndex is used directly as a position in tariffItems. The lookup data and
 				// the JSON list must therefore stay in the same order and length.
 				int idx=resList[num].Target.ItemIndex;
-				TariffItem ii=fld_ruleArray[idx];
+				TariffItem item=tariffItems[idx];
 				document.Append(SearchText05.Text());
 				document.Append(string.Format(SearchText06.Text(),num+1));
 				// The zero-based num goes into element ids and into the request string that
 				// Timer1_Tick splits, while the visible label uses num+1.
 				document.AppendFormat(SearchText07.Text()+num.ToString()+","+
-					ii.Id.ToString()+SearchText08.Text(),ii.Titles[0].Replace("-",""));
+					item.Id.ToString()+SearchText08.Text(),item.Titles[0].Replace("-",""));
 				document.Append(SearchText09.Text());
 				document.AppendFormat(SearchText10.Text()+num.ToString()+
 					SearchText11.Text()+num.ToString()+SearchText12.Text(),
 					Array.Empty<object>());
-				if(ii.English.Length>0)
+				if(item.English.Length>0)
 				{
 					document.AppendFormat(SearchText13.Text(),
-						ii.English.Replace("-",""));
+						item.English.Replace("-",""));
 				}
-				if(ii.Notes.Length>0)
+				if(item.Notes.Length>0)
 				{
 					// Notes shorter than 256 characters are shown whole. Longer notes keep the
 					// first 255 characters plus "...", for example 300 characters become 255 plus
 					// the ellipsis.
 					document.AppendFormat(SearchText14.Text(),
-						(ii.Notes.Length<256?
-						ii.Notes:ii.Notes.
+						(item.Notes.Length<256?
+						item.Notes:item.Notes.
 						Substring(0,255)+"..."));
 				}
 				document.AppendFormat(SearchText15.Text(),Array.Empty<object>());
@@ -320,20 +320,20 @@ namespace ClassifyMagic
 			button2.Cursor=Cursors.Hand;
 			button2.Text=LoadText04.Text();
 			button2.Height=29;
-			fld_SearchDI=new DirectoryInfo(Application.StartupPath);
+			searchFolder=new DirectoryInfo(Application.StartupPath);
 			textBox1.Text=LoadText05.Text();
 			// If loading fails, the method returns early. The browser setup, the home page and the
 			// polling timer are then never started, so the window stays empty.
 			try
 			{
-				LoadRepository(fld_SearchDI);
+				LoadRepository(searchFolder);
 			}
 			catch(Exception e1){
 				MessageBox.Show("System error "+e1.Message);
 				return;
 			}
-			InitProcessJSA();
-			webBrowser1.DocumentText=getIMInfo();
+			InitWebBrowser();
+			webBrowser1.DocumentText=getHomeInfo();
 			AppSettings.Value=Application.ProductVersion;
 			button3.Cursor=Cursors.Hand;
 			button3.Text=LoadText06.Text();
@@ -359,11 +359,11 @@ namespace ClassifyMagic
 		}
 		private void button1_Click(object sender,EventArgs e)
 		{
-			webBrowser1.DocumentText=getIMInfo();
+			webBrowser1.DocumentText=getHomeInfo();
 		}
 		private void button2_Click(object sender,EventArgs e)
 		{
-			webBrowser1.DocumentText=getCPInfo();
+			webBrowser1.DocumentText=getHelpInfo();
 		}
 		private string getHeader()
 		{
@@ -406,7 +406,7 @@ namespace ClassifyMagic
 			document.AppendLine(FootLine07.Text());
 			return document.ToString();
 		}
-		private string getIMInfo()
+		private string getHomeInfo()
 		{
 			System.Text.StringBuilder document=
 				new System.Text.StringBuilder();
@@ -434,7 +434,7 @@ namespace ClassifyMagic
 			document.Append(getFooter());
 			return document.ToString();
 		}
-		private string getCPInfo()
+		private string getHelpInfo()
 		{
 			System.Text.StringBuilder document=
 				new System.Text.StringBuilder();
@@ -567,7 +567,7 @@ namespace ClassifyMagic
 							{
 								button3.Text=TickText03.Text();
 								button3.Enabled=false;
-								webBrowser1.DocumentText=getIMInfo();
+								webBrowser1.DocumentText=getHomeInfo();
 								MessageBox.Show(TickText04.Text());
 								return;
 							}
@@ -587,12 +587,12 @@ namespace ClassifyMagic
 			element.SetAttribute(ModelResult.Text(),"");
 			parts=request.Split(new char[]{':'});
 			// The request has the form "row:index". The part before the colon picks the target
-			// element id suffix, and the part after is parsed as an index into fld_ruleArray. A
+			// element id suffix, and the part after is parsed as an index into tariffItems. A
 			// request without a colon, or with a non-numeric index, throws inside the tick.
-			details=fld_ruleArray[int.Parse(parts[1])].BuildDetails();
+			details=tariffItems[int.Parse(parts[1])].BuildDetails();
 			webBrowser1.Document.GetElementById(TickText05.Text()+parts[0]).InnerHtml=details;
 		}
-		private void InitProcessJSA()
+		private void InitWebBrowser()
 		{
 			webBrowser1.IsWebBrowserContextMenuEnabled=false;
 			webBrowser1.AllowNavigation=true;

@@ -26,13 +26,13 @@ public class MainFormTests
         var form = new MainForm();
         form.Text = LoadText01.Text() + DateTime.Now.Year;
         Call(form, "LoadRepository", new DirectoryInfo(AppDomain.CurrentDomain.BaseDirectory));
-        Call(form, "InitProcessJSA");
+        Call(form, "InitWebBrowser");
         return form;
     }
 
     private static List<TariffItem> Items(MainForm form)
     {
-        return (List<TariffItem>)typeof(MainForm).GetProperty("fld_ruleArray", BindingFlags.Instance | BindingFlags.NonPublic).GetValue(form);
+        return (List<TariffItem>)typeof(MainForm).GetProperty("tariffItems", BindingFlags.Instance | BindingFlags.NonPublic).GetValue(form);
     }
 
     [Fact]
@@ -64,7 +64,7 @@ public class MainFormTests
         {
             var header = (string)Call(form, "getHeader");
             var footer = (string)Call(form, "getFooter");
-            foreach (var page in new[] { "getIMInfo", "getCPInfo" })
+            foreach (var page in new[] { "getHomeInfo", "getHelpInfo" })
             {
                 var html = (string)Call(form, page);
                 Assert.StartsWith(header, html);
