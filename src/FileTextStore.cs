@@ -16,7 +16,7 @@ public static class FileTextStore
         var hash = CipherUtil.ComputeHash(fileInfo.Name.ToUpper() + NameSuffixes.KeySuffix());
         // The start offset is taken modulo the key length, so it is always below KeyLength and the
         // substring fits whenever the hash is at least twice KeyLength long.
-        var start = (Int32)Math.Floor(Math.Abs((Double)HashCalculator.Compute(fileInfo.Name.ToUpper())) / (Double)HashSources.Divisor()) % SliceLengths.KeyLength();
+        var start = (Int32)Math.Floor(Math.Abs((Double)HashCalculator.Compute(fileInfo.Name.ToUpper())) / HashSources.Divisor()) % SliceLengths.KeyLength();
         return hash.Substring(start, SliceLengths.KeyLength());
     }
 

@@ -21,7 +21,7 @@ public static class StructMarshaller<T>
             T[] result = new T[count];
             for (int i = 0; i < count; i++)
             {
-                result[i] = (T)System.Runtime.InteropServices.Marshal.PtrToStructure((IntPtr)(buf + i * size), typeof(T));//字节流转换为结构体
+                result[i] = (T)System.Runtime.InteropServices.Marshal.PtrToStructure(buf + i * size, typeof(T));//字节流转换为结构体
             }
 
             return result;

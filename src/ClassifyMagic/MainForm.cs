@@ -299,7 +299,7 @@ namespace ClassifyMagic
 			// as a hash seed. It must be set before LoadRepository and not changed afterwards.
 			Text=LoadText01.Text()+DateTime.Now.Year.ToString();
 			// The width uses the golden ratio, so a 1920-pixel screen gives a 1186-pixel window.
-			// Lines 285-286 then centre it.
+			// The Left and Top lines below then centre it.
 			Width=(int)(Screen.PrimaryScreen.Bounds.Width*0.618);
 			Height=(int)(Screen.PrimaryScreen.Bounds.Height*0.8);
 			Left=(Screen.PrimaryScreen.Bounds.Width-this.Width)/2;
